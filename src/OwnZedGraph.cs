@@ -10,6 +10,7 @@ namespace CLine.Lib
     {
         public OwnZedGraph()
         {
+            InitializeComponent();
             GraphPane.Title.Text = "";//设置图表标题 
             GraphPane.XAxis.Title.IsVisible = false;//不显示x轴标题 
             GraphPane.YAxis.Title.IsVisible = false;//不显示y轴标题 

@@ -456,9 +456,9 @@ namespace CLine.Lib
                         }
                     }
                 }
-                // Earlier categories are then filled from the last one back to index 1 (index 0 is
-                // never used), and filling stops once the start of the array is reached.
-                for (int i = getColor.Length - 1; i >= 1; --i)//每个分类数据
+                // Earlier categories are then filled from the last one back to index 0, and filling
+                // stops once the start of the array is reached.
+                for (int i = getColor.Length - 1; i >= 0; --i)//每个分类数据
                 {
                     string[] color = getColor[i].Split(':');
                     for (int s = Convert.ToInt32(color[1]); s >= 1; --s)
