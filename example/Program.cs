@@ -7,13 +7,20 @@ namespace CLine.Example
     static class Program
     {
         /// <summary>
-        /// Opens the trend charts of the lottery named in the arguments, or of the first one in
-        /// xml\kaijiang.xml: one tab for each of its indicators.
+        /// Updates the data files when online, then opens the trend charts of the lottery named in
+        /// the arguments, or of the first one in xml\kaijiang.xml: one tab for each of its indicators.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            SplashScreenControl.SplashScreen splash = new SplashScreenControl.SplashScreen();
+            splash.Show();
+            if (Utility.isOnline())
+            {
+                XmlBLL.upDateAll();
+            }
+            splash.Close();
             string caipiao = args.Length > 0 ? args[0] : new KaiJiangCollection(GetKaiJiang.setKaiJiangXml())[0].Category;
             XmlBLL.findNumber(caipiao);
             KaiJiang kaiJiang = new KaiJiang(GetKaiJiang.setKaiJiangXmlOne(caipiao));

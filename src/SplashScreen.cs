@@ -26,8 +26,8 @@ namespace SplashScreenControl
         }
 
         /// <summary>
-        /// Callers are busy on the UI thread, so the label is repainted at once. Without an open
-        /// splash this does nothing.
+        /// Callers are busy on the UI thread, so the pending window events are handled here and the
+        /// label is repainted at once. Without an open splash this does nothing.
         /// </summary>
         public static void SetCommentaryString(string text)
         {
@@ -36,7 +36,7 @@ namespace SplashScreenControl
                 return;
             }
             current.commentary.Text = text;
-            current.commentary.Refresh();
+            Application.DoEvents();
         }
     }
 }
