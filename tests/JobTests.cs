@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
+using System.Xml;
 using CLine.Lib;
 using Xunit;
 using ZedGraph;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CLine.Lib.Tests
 {
@@ -114,6 +114,76 @@ namespace CLine.Lib.Tests
         public void MemberRecordWithFewerThanEightFieldsThrows()
         {
             Assert.Throws<IndexOutOfRangeException>(() => new UserInfo("小王;1001;2;2014-03-01 08:30:00;1;0;12"));
+        }
+
+        // The tests below need the stand-in site: run them through stubs/run.
+        static string Rows(string path)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            return doc.DocumentElement.InnerText;
+        }
+
+        static string Site(string file)
+        {
+            return Rows(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/site/xml", file));
+        }
+
+        [Fact]
+        public void IsNewComparesWithTheSite()
+        {
+            Assert.True(XmlBLL.isNew("双色球"));
+            Assert.False(XmlBLL.isNew("福彩3D"));
+            Assert.False(XmlBLL.isNew("none"));
+        }
+
+        [Fact]
+        public void DownloadXmlNamesEachFileOnTheSplash()
+        {
+            using (SplashScreenControl.SplashScreen splash = new SplashScreenControl.SplashScreen())
+            {
+                splash.Show();
+                XmlBLL.downloadXml("双色球");
+                Assert.Equal("..下载ssq_jo.xml.", splash.Controls[0].Text);
+            }
+            Assert.Equal(Site("ssq_hz.xml"), Rows(Utility.mainPath + "xml/ssq_hz.xml"));
+            Assert.Equal(Site("ssq_jo.xml"), Rows(Utility.mainPath + "xml/ssq_jo.xml"));
+        }
+
+        [Fact]
+        public void UpDateTakesTheSiteDrawOnce()
+        {
+            XmlBLL.upDate("双色球");
+            KaiJiang ssq = new KaiJiang(GetKaiJiang.setKaiJiangXmlOne("双色球"));
+            Assert.Equal(new[] { "2014011", "05 11 16 22 29 33+12" }, new[] { ssq.Date, ssq.Number });
+            Assert.Equal(Site("ssq_jo.xml"), Rows(Utility.mainPath + "xml/ssq_jo.xml"));
+
+            File.WriteAllText(Utility.mainPath + "xml/ssq_jo.xml", "<TABLE />");
+            XmlBLL.upDate("双色球");
+            Assert.Equal("<TABLE />", File.ReadAllText(Utility.mainPath + "xml/ssq_jo.xml"));
+        }
+
+        [Fact]
+        public void UpDateAllUpdatesOnlyTheNewerLottery()
+        {
+            string fc3d = File.ReadAllText(Utility.mainPath + "xml/fc3d_kd.xml");
+            XmlBLL.upDateAll();
+            Assert.Equal(new[] { "2014011", "2014003" }, new KaiJiangCollection(GetKaiJiang.setKaiJiangXml()).Select(k => k.Date));
+            Assert.Equal(Site("ssq_hz.xml"), Rows(Utility.mainPath + "xml/ssq_hz.xml"));
+            Assert.Equal(fc3d, File.ReadAllText(Utility.mainPath + "xml/fc3d_kd.xml"));
+        }
+
+        [Fact]
+        public void IsOnlineAgreesWithTheInterfaces()
+        {
+            bool up = NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+            Assert.Equal(up, Utility.isOnline());
+        }
+
+        [Fact]
+        public void GetSelfIPReadsTheAddressInBrackets()
+        {
+            Assert.Equal("127.0.0.1", Utility.GetSelfIP());
         }
     }
 }
