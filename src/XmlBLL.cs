@@ -273,23 +273,20 @@ namespace CLine.Lib
                     eachDoc.Load(Utility.xmlDataPage + @"/xml/" + btn + ".xml");
                     if (eachDoc != null)
                     {
-                        try
+                        // BTN comes from data, so the target path is checked to still lie
+                        // inside the local xml folder. Otherwise that file is skipped.
+                        if (!isInXmlFolder(Utility.mainPath + @"xml\" + btn + ".xml"))
                         {
-                            // BTN comes from data, so the target path is checked to still lie
-                            // inside the local xml folder. Otherwise that file is skipped.
-                            if (!isInXmlFolder(Utility.mainPath + @"xml\" + btn + ".xml"))
-                            {
-                                continue;
-                            }
-                            // The old file is deleted before the new one is saved. Any failure
-                            // while writing is swallowed, and the loop moves on to the next file.
-                            if (File.Exists(Utility.mainPath + @"xml\" + btn + ".xml"))
-                            {
-                                File.Delete(Utility.mainPath + @"xml\" + btn + ".xml");
-                            }
-                            eachDoc.Save(Utility.mainPath + @"xml\" + btn + ".xml");
+                            continue;
                         }
-                        catch { }
+                        // The new file is saved beside the old one, which is replaced only
+                        // after that save succeeded. A failure while writing reaches the caller.
+                        eachDoc.Save(Utility.mainPath + @"xml\" + btn + ".xml.new");
+                        if (File.Exists(Utility.mainPath + @"xml\" + btn + ".xml"))
+                        {
+                            File.Delete(Utility.mainPath + @"xml\" + btn + ".xml");
+                        }
+                        File.Move(Utility.mainPath + @"xml\" + btn + ".xml.new", Utility.mainPath + @"xml\" + btn + ".xml");
                     }
                 }
             }
@@ -310,21 +307,18 @@ namespace CLine.Lib
                 eachDoc.Load(Utility.xmlDataPage + @"/xml/" + btn + ".xml");
                 if (eachDoc != null)
                 {
-                    try
+                    if (!isInXmlFolder(Utility.mainPath + @"xml\" + btn + ".xml"))
                     {
-                        if (!isInXmlFolder(Utility.mainPath + @"xml\" + btn + ".xml"))
-                        {
-                            continue;
-                        }
-                        if (File.Exists(Utility.mainPath + @"xml\" + btn + ".xml"))
-                        {
-                            File.Delete(Utility.mainPath + @"xml\" + btn + ".xml");
-                            
-                        }
-                        eachDoc.Save(Utility.mainPath + @"xml\" + btn + ".xml");
-                        
+                        continue;
                     }
-                    catch{}
+                    eachDoc.Save(Utility.mainPath + @"xml\" + btn + ".xml.new");
+                    if (File.Exists(Utility.mainPath + @"xml\" + btn + ".xml"))
+                    {
+                        File.Delete(Utility.mainPath + @"xml\" + btn + ".xml");
+
+                    }
+                    File.Move(Utility.mainPath + @"xml\" + btn + ".xml.new", Utility.mainPath + @"xml\" + btn + ".xml");
+
                 }
             }
 

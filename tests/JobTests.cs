@@ -161,6 +161,11 @@ namespace CLine.Lib.Tests
             File.WriteAllText(Utility.mainPath + "xml/ssq_jo.xml", "<TABLE />");
             XmlBLL.upDate("双色球");
             Assert.Equal("<TABLE />", File.ReadAllText(Utility.mainPath + "xml/ssq_jo.xml"));
+
+            // A data file that can't be written fails the download, which upDate then reports.
+            File.Delete(Utility.mainPath + "xml/ssq_jo.xml");
+            Directory.CreateDirectory(Utility.mainPath + "xml/ssq_jo.xml");
+            Assert.Throws<IOException>(() => XmlBLL.downloadXmlFiles("双色球"));
         }
 
         [Fact]
