@@ -51,11 +51,11 @@ namespace CLine.Lib
             // XAXIS has the form "name:count;name:count". This sums the counts, so "xx10:3;xx11:5"
             // gives 8. Every segment needs a ':' and an integer count, or this throws.
             int length = 0;
-            string[] getColor = xaxis.Split(';');
-            for (int i = 0; i <= getColor.Length - 1; ++i)
+            string[] categories = xaxis.Split(';');
+            for (int i = 0; i <= categories.Length - 1; ++i)
             {
-                string[] color = getColor[i].Split(':');
-                length += Convert.ToInt32(color[1]);
+                string[] category = categories[i].Split(':');
+                length += Convert.ToInt32(category[1]);
             }
             return length;
         }
@@ -399,12 +399,12 @@ namespace CLine.Lib
             // This local array hides the static xAxisLabel field; the caller stores the result.
             string[] xAxisLabel = null;
 
-            string[] getColor = xaxis.Split(';');
-            string[] lastColor = getColor[getColor.Length - 1].Split(':');
+            string[] categories = xaxis.Split(';');
+            string[] lastCategory = categories[categories.Length - 1].Split(':');
             // The label prefix is the category name without its first two characters. lastName is
             // the last category's number plus one and is used for the current period. For example,
             // a last segment "ab14:..." gives "15".
-            string lastName = Convert.ToString(Convert.ToInt32(lastColor[0].Substring(2)) + 1);//最后一个分类的第一个名字
+            string lastName = Convert.ToString(Convert.ToInt32(lastCategory[0].Substring(2)) + 1);//最后一个分类的第一个名字
             if (co == true)
             {
                 // Without columns, each category contributes count labels of the form prefix plus
@@ -412,13 +412,13 @@ namespace CLine.Lib
                 // slots, up to xAxisNumber, are filled with lastName draws numbered from 001.
                 xAxisLabel = new string[xAxisNumber];
                 int i = 0;
-                for (int j = 0; j <= getColor.Length - 1; ++j)
+                for (int j = 0; j <= categories.Length - 1; ++j)
                 {
-                    string[] color = getColor[j].Split(':');
+                    string[] category = categories[j].Split(':');
 
-                    for (int z = 1; z <= Convert.ToInt32(color[1]); ++z)
+                    for (int z = 1; z <= Convert.ToInt32(category[1]); ++z)
                     {
-                        xAxisLabel[i] = color[0].Substring(2) + Convert.ToString(z).PadLeft(3, '0');
+                        xAxisLabel[i] = category[0].Substring(2) + Convert.ToString(z).PadLeft(3, '0');
                         ++i;
                     }
                 }
@@ -452,10 +452,10 @@ namespace CLine.Lib
                 }
                 // Earlier categories are then filled from the last one back to index 0, and filling
                 // stops once the start of the array is reached.
-                for (int i = getColor.Length - 1; i >= 0; --i)//每个分类数据
+                for (int i = categories.Length - 1; i >= 0; --i)//每个分类数据
                 {
-                    string[] color = getColor[i].Split(':');
-                    for (int s = Convert.ToInt32(color[1]); s >= 1; --s)
+                    string[] category = categories[i].Split(':');
+                    for (int s = Convert.ToInt32(category[1]); s >= 1; --s)
                     {
                         if (j < 1)
                         {
@@ -470,7 +470,7 @@ namespace CLine.Lib
                             }
                             else
                             {
-                                xAxisLabel[j - 1] = color[0].Substring(2) + Convert.ToString(s).PadLeft(3, '0');
+                                xAxisLabel[j - 1] = category[0].Substring(2) + Convert.ToString(s).PadLeft(3, '0');
                                 --j;
                             }
                         }
