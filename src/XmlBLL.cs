@@ -396,8 +396,7 @@ namespace CLine.Lib
         /// <returns></returns>
         public static string[] xLabel(string xaxis, bool co)
         {
-            // This local array hides the static xAxisLabel field; the caller stores the result.
-            string[] xAxisLabel = null;
+            string[] labels = null;
 
             string[] categories = xaxis.Split(';');
             string[] lastCategory = categories[categories.Length - 1].Split(':');
@@ -410,7 +409,7 @@ namespace CLine.Lib
                 // Without columns, each category contributes count labels of the form prefix plus
                 // a 3-digit index. For example, "ab14:2" gives "14001" and "14002". The remaining
                 // slots, up to xAxisNumber, are filled with lastName draws numbered from 001.
-                xAxisLabel = new string[xAxisNumber];
+                labels = new string[xAxisNumber];
                 int i = 0;
                 for (int j = 0; j <= categories.Length - 1; ++j)
                 {
@@ -418,13 +417,13 @@ namespace CLine.Lib
 
                     for (int z = 1; z <= Convert.ToInt32(category[1]); ++z)
                     {
-                        xAxisLabel[i] = category[0].Substring(2) + Convert.ToString(z).PadLeft(3, '0');
+                        labels[i] = category[0].Substring(2) + Convert.ToString(z).PadLeft(3, '0');
                         ++i;
                     }
                 }
                 for (int j = i; j <= xAxisNumber - 1; ++j)
                 {
-                    xAxisLabel[j] = lastName + Convert.ToString(j - i + 1).PadLeft(3, '0');
+                    labels[j] = lastName + Convert.ToString(j - i + 1).PadLeft(3, '0');
                 }
             }
             else//带列
@@ -432,7 +431,7 @@ namespace CLine.Lib
                 // With columns, every draw takes col slots: one draw label followed by col-1
                 // markers 〖1〗 to 〖col-1〗. The array is filled from the end backwards.
                 int j = col * 400 + col * lnum;//总数
-                xAxisLabel = new string[j];
+                labels = new string[j];
                 // The last lnum draws belong to the current period and take the lastName prefix.
                 for (int i = lnum; i >= 1; --i)
                 {
@@ -440,12 +439,12 @@ namespace CLine.Lib
                     {
                         if (z <= col - 1)
                         {
-                            xAxisLabel[j - 1] = "〖" + Convert.ToString(z) + "〗";
+                            labels[j - 1] = "〖" + Convert.ToString(z) + "〗";
                             --j;
                         }
                         else
                         {
-                            xAxisLabel[j - 1] = lastName + Convert.ToString(i).PadLeft(3, '0');
+                            labels[j - 1] = lastName + Convert.ToString(i).PadLeft(3, '0');
                             --j;
                         }
                     }
@@ -465,12 +464,12 @@ namespace CLine.Lib
                         {
                             if (z <= col - 1)
                             {
-                                xAxisLabel[j - 1] = "〖" + Convert.ToString(z) + "〗";
+                                labels[j - 1] = "〖" + Convert.ToString(z) + "〗";
                                 --j;
                             }
                             else
                             {
-                                xAxisLabel[j - 1] = category[0].Substring(2) + Convert.ToString(s).PadLeft(3, '0');
+                                labels[j - 1] = category[0].Substring(2) + Convert.ToString(s).PadLeft(3, '0');
                                 --j;
                             }
                         }
@@ -478,7 +477,7 @@ namespace CLine.Lib
                 }
             }
 
-            return xAxisLabel;
+            return labels;
         }
 
     }
