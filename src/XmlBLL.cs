@@ -12,16 +12,14 @@ namespace CLine.Lib
         public XmlBLL()
         {
         }
-        /// <summary>
-        /// 得到数据的期号和长度
-        /// </summary>
-        /// <param name="caipiao">彩票名称</param>
         static int xAxisNumber, lnum, col;
         /// <summary>
+        /// 得到数据的期号和长度
         /// Reads the latest draw for the lottery and sets the static fields the chart uses. Order
         /// matters: col and lnum must be set before xLabel(false), and xAxisNumber before
         /// xLabel(true), because xLabel reads them to size its array.
         /// </summary>
+        /// <param name="caipiao">彩票名称</param>
         public static void findNumber(string caipiao)
         {
             //找到开奖信息
