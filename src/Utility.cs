@@ -110,15 +110,13 @@ namespace CLine.Lib
 
         public static string GetSelfIP()
         {
-            string temp;
             try
             {
                 using (System.Net.WebClient wc = new System.Net.WebClient())
                 {
-                    temp = wc.DownloadString("http://www.ip138.com/ip2city.asp");
-                    string[] parts = temp.Split(new char[] { '[', ']' });
-                    string ip = parts[1];
-                    return ip;
+                    string page = wc.DownloadString("http://www.ip138.com/ip2city.asp");
+                    string[] parts = page.Split(new char[] { '[', ']' });
+                    return parts[1];
                 }
             }
             catch
@@ -136,8 +134,7 @@ namespace CLine.Lib
         /// </summary>
         public UserInfo(string str)
         {
-            string retstr = str;
-            string[] userinfos = retstr.Split(';');    //昵称;编号;群组;当日在线累计时间;登录状态;账户锁定状态;CC值;会员到期日期   
+            string[] userinfos = str.Split(';');    //昵称;编号;群组;当日在线累计时间;登录状态;账户锁定状态;CC值;会员到期日期   
             nickName = userinfos[0];
             tId = userinfos[1];
             // Only "1" and "2" are told apart; any other value, empty included, maps to the third
@@ -154,10 +151,9 @@ namespace CLine.Lib
             {
                 Group = "业务员"; 
             }
-            System.IFormatProvider iFormatTym = new System.Globalization.CultureInfo("zh-CN");
             // The field must match this pattern exactly, seconds included, or FormatException is
             // thrown.
-            onLineDay = DateTime.ParseExact(userinfos[3], "yyyy-MM-dd HH:mm:ss", iFormatTym);
+            onLineDay = DateTime.ParseExact(userinfos[3], "yyyy-MM-dd HH:mm:ss", new System.Globalization.CultureInfo("zh-CN"));
             Status = userinfos[4];
             islocked = userinfos[5];
             // Parsed with the current culture's decimal separator.
