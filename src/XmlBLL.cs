@@ -426,8 +426,8 @@ namespace CLine.Lib
             }
             else//带列
             {
-                // With columns, every draw takes col slots: one draw label followed by col-1
-                // markers 〖1〗 to 〖col-1〗. The array is filled from the end backwards.
+                // With columns, every draw takes col slots: col-1 markers 〖1〗 to 〖col-1〗 followed by one
+                // draw label. The array is filled from the end backwards.
                 int j = col * 400 + col * lnum;//总数
                 labels = new string[j];
                 // The last lnum draws belong to the current period and take the lastName prefix.
