@@ -277,14 +277,7 @@ namespace CLine.Lib
                         {
                             continue;
                         }
-                        // The new file is saved beside the old one, which is replaced only
-                        // after that save succeeded. A failure while writing reaches the caller.
-                        eachDoc.Save(Utility.mainPath + @"xml\" + btn + ".xml.new");
-                        if (File.Exists(Utility.mainPath + @"xml\" + btn + ".xml"))
-                        {
-                            File.Delete(Utility.mainPath + @"xml\" + btn + ".xml");
-                        }
-                        File.Move(Utility.mainPath + @"xml\" + btn + ".xml.new", Utility.mainPath + @"xml\" + btn + ".xml");
+                        replaceXml(eachDoc, Utility.mainPath + @"xml\" + btn + ".xml");
                     }
                 }
             }
@@ -309,14 +302,7 @@ namespace CLine.Lib
                     {
                         continue;
                     }
-                    eachDoc.Save(Utility.mainPath + @"xml\" + btn + ".xml.new");
-                    if (File.Exists(Utility.mainPath + @"xml\" + btn + ".xml"))
-                    {
-                        File.Delete(Utility.mainPath + @"xml\" + btn + ".xml");
-
-                    }
-                    File.Move(Utility.mainPath + @"xml\" + btn + ".xml.new", Utility.mainPath + @"xml\" + btn + ".xml");
-
+                    replaceXml(eachDoc, Utility.mainPath + @"xml\" + btn + ".xml");
                 }
             }
 
@@ -328,6 +314,19 @@ namespace CLine.Lib
             string baseDir = Path.GetFullPath(Utility.mainPath + @"xml\");
             string fullPath = Path.GetFullPath(path);
             return fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase);
+        }
+        /// <summary>
+        /// Saves the document beside the file at path and replaces that file only after the save
+        /// succeeded, so a failed write leaves the old file in place and reaches the caller.
+        /// </summary>
+        private static void replaceXml(XmlDocument doc, string path)
+        {
+            doc.Save(path + ".new");
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+            File.Move(path + ".new", path);
         }
         /// <summary>
         /// 彩票数据更新
